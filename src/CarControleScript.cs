@@ -599,7 +599,7 @@ public class CarControleScript : MonoBehaviour {
                     temp.transform.tag = "Ak47Gun";
                     PlayerPrefs.SetInt ("gun4Bullet", PlayerPrefs.GetInt ("gun4Bullet") - 1);
                     if (PlayerPrefs.GetInt ("isSound") == 1)
-                        audio.PlayOneShot (thirdM4GunShot);
+                        audio.PlayOneShot (forthAK47GunShot);
                     break;
             }
 
@@ -615,7 +615,7 @@ public class CarControleScript : MonoBehaviour {
             muzzleFlash.SetActive (true);
 
             if (PlayerPrefs.GetInt ("isSound") == 1)
-                audio.PlayOneShot (forthAK47GunShot);
+                audio.PlayOneShot (thirdM4GunShot);
 
             delay = false;
             GameObject temp;
@@ -712,10 +712,7 @@ public class CarControleScript : MonoBehaviour {
                 if (carXpos < -0.4f)
                     carXpos = -0.4f;
 
-                // The target uses y and z cached earlier in Update, before carSpeedCalculation
-                // moved the car. The lerp therefore pulls z back toward its pre-move value by
-                // smoothTime.
-                this.transform.localPosition = Vector3.Lerp (new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), new Vector3 (carXpos, y, z), smoothTime);
+                this.transform.localPosition = Vector3.Lerp (new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), new Vector3 (carXpos, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
                 carBody.transform.eulerAngles = new UnityEngine.Vector3 (0, 0, carZangle);
                 break;
         }
@@ -762,8 +759,8 @@ public class CarControleScript : MonoBehaviour {
 
     public virtual void carSpeedCalculation ()
     {
-        // While isStopEnvi is set the speed drops by 0.18 per frame, and nothing here stops it
-        // going negative. Otherwise it ramps slowly during the start phase and faster after that.
+        // While isStopEnvi is set the speed drops by 0.18 per frame and stops at zero. Otherwise it
+        // ramps slowly during the start phase and faster after that.
         if (!carCameraScript.isStopEnvi) {
             if (isStartGame) {
                 speedTimer += 0.001f;
@@ -772,6 +769,8 @@ public class CarControleScript : MonoBehaviour {
             }
         } else {
             speedTimer -= 0.18f;
+            if (speedTimer < 0)
+                speedTimer = 0;
         }
 
         // Speed is capped at 0.3, and reaching the cap ends the slow start phase. Forward movement
@@ -913,9 +912,9 @@ public class CarControleScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Health starts at 1, and damage is a fraction of it. Below 0.2 a warning shows. Below 0 the
-    /// kills are added to coins, game over is flagged every hit, and callOnce keeps GameOverFun to
-    /// a single call.
+    /// Health starts at 1, and damage is a fraction of it. Below 0.2 a warning shows. Below 0 game
+    /// over is flagged every hit, and callOnce lets the kills go to the coins and GameOverFun run
+    /// only once.
     /// </summary>
     public virtual void HelthManagment (float damage)
     {
@@ -927,11 +926,12 @@ public class CarControleScript : MonoBehaviour {
             lowHealthIndicator.text = string.Empty;
         
         if (myHealth < 0) {
-            PlayerPrefs.SetInt ("totalCoins", PlayerPrefs.GetInt ("totalCoins") + totalKillCount);
             PlayerPrefs.SetInt ("gameOver", 1);
             
-            if (callOnce)
+            if (callOnce) {
+                PlayerPrefs.SetInt ("totalCoins", PlayerPrefs.GetInt ("totalCoins") + totalKillCount);
                 anchor.GameOverFun ();
+            }
 
             carCameraScript.isGameOver = 1;
             callOnce = false;
