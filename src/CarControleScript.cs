@@ -814,10 +814,12 @@ public class CarControleScript : MonoBehaviour {
                 if ((Input.GetMouseButton (0) && selectedGun == 3))
                     fireBullet3 ();
 
-                animator.SetBool ("isShoot", true);
-                animator.SetBool ("isLeftKick", false);
-                animator.SetBool ("isRightKick", false);
-                StartCoroutine (decableAnimationShoot ());
+                if (Input.GetMouseButtonDown (0)) {
+                    animator.SetBool ("isShoot", true);
+                    animator.SetBool ("isLeftKick", false);
+                    animator.SetBool ("isRightKick", false);
+                    StartCoroutine (decableAnimationShoot ());
+                }
             }
 
             if (hit.transform.gameObject.name == "TutorialLeftKick" && Input.GetMouseButtonDown (0)) {
