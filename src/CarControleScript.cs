@@ -1,8 +1,6 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
-[Serializable]
 [AddComponentMenu("CarPhys/Scripts/Car Control Script")]
 public class CarControleScript : MonoBehaviour {
     public Camera myCam;
