@@ -122,7 +122,7 @@ public class CarControleScript : MonoBehaviour {
         isStartGame = true;
         tempDistForHealthGen = 100;
         tempDistForPowerupsGen = 70;
-        carCameraScript = myCam.transform.GetComponent (typeof(CarCameraScript)) as CarCameraScript;
+        carCameraScript = myCam.GetComponent<CarCameraScript> ();
 
         // Tyre spin and dust begin from the third attempt on. Earlier runs start without them
         // until the tutorial ends.
@@ -147,7 +147,7 @@ public class CarControleScript : MonoBehaviour {
         zFactor = 0;
         isOnceCall = false;
         changeAngle = false;
-        animator = GameObject.Find ("player").transform.GetComponent (typeof(Animator)) as Animator;
+        animator = GameObject.Find ("player").GetComponent<Animator> ();
         // A sleepTimeout of -1 keeps the screen awake during play.
         Screen.sleepTimeout = -1;
         Application.targetFrameRate = newRate;
@@ -896,10 +896,10 @@ public class CarControleScript : MonoBehaviour {
         temp2 = Instantiate (pathPrefab1, new Vector3 (0, 0, 22.94f), Quaternion.identity) as GameObject;
         // Children 2 and 3 of the road prefab are expected to hold the RandomObsManagment
         // components.
-        randObsManagScript3temp1 = temp1.transform.GetChild (2).transform.GetComponent (typeof(RandomObsManagment)) as RandomObsManagment;
-        randObsManagScript4temp1 = temp1.transform.GetChild (3).transform.GetComponent (typeof(RandomObsManagment)) as RandomObsManagment;
-        randObsManagScript3temp2 = temp2.transform.GetChild (2).transform.GetComponent (typeof(RandomObsManagment)) as RandomObsManagment;
-        randObsManagScript4temp2 = temp2.transform.GetChild (3).transform.GetComponent (typeof(RandomObsManagment)) as RandomObsManagment;
+        randObsManagScript3temp1 = temp1.transform.GetChild (2).GetComponent<RandomObsManagment> ();
+        randObsManagScript4temp1 = temp1.transform.GetChild (3).GetComponent<RandomObsManagment> ();
+        randObsManagScript3temp2 = temp2.transform.GetChild (2).GetComponent<RandomObsManagment> ();
+        randObsManagScript4temp2 = temp2.transform.GetChild (3).GetComponent<RandomObsManagment> ();
     }
 
     public virtual void carTireRotation ()

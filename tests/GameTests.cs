@@ -68,7 +68,7 @@ public class GameTests {
         Play ("controlMode=1", "gunType=2", "gameAtempt=2");
         Assert.Equal (0, car.temp1.transform.localPosition.z);
         Assert.Equal (22.94f, car.temp2.transform.localPosition.z);
-        Assert.Same (car.temp2.transform.GetChild (3).GetComponent (typeof(RandomObsManagment)), car.randObsManagScript4temp2);
+        Assert.Same (car.temp2.transform.GetChild (3).GetComponent<RandomObsManagment> (), car.randObsManagScript4temp2);
         Assert.Equal (CarControleScript.controlMode.tild, car.myControlMode);
         Assert.False (car.leftButton.activeSelf);
         Assert.Equal (new[] { false, true, false, false }, new[] { car.simpleGun, car.shotGun, car.MachineGun, car.Ak47Gun }.Select (g => g.activeSelf));

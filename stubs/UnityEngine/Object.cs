@@ -61,9 +61,9 @@ public class GameObject : Object {
         return component;
     }
 
-    public Component GetComponent (Type type)
+    public T GetComponent<T> () where T : Component
     {
-        return components.Find (c => type.IsInstanceOfType (c));
+        return components.Find (c => c is T) as T;
     }
 
     public Component GetComponent (string type)
@@ -101,16 +101,11 @@ public class Component : Object {
         set { gameObject.tag = value; }
     }
 
-    public AudioSource audio { get { return GetComponent (typeof(AudioSource)) as AudioSource; } }
+    public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 
-    public Component GetComponent (Type type)
+    public T GetComponent<T> () where T : Component
     {
-        return gameObject.GetComponent (type);
-    }
-
-    public Component GetComponent (string type)
-    {
-        return gameObject.GetComponent (type);
+        return gameObject.GetComponent<T> ();
     }
 
     internal Component CloneTo (GameObject owner)
@@ -209,7 +204,7 @@ public class Camera : Behaviour {
     public static Camera main {
         get {
             foreach (var o in GameObject.scene) {
-                var camera = o.GetComponent (typeof(Camera)) as Camera;
+                var camera = o.GetComponent<Camera> ();
                 if (camera != null && camera.enabled && o.tag == "MainCamera" && o.activeInHierarchy)
                     return camera;
             }

@@ -63,7 +63,7 @@ public static class Physics {
         hitInfo = new RaycastHit ();
         float nearest = maxDistance, distance;
         foreach (var o in GameObject.scene) {
-            var box = o.GetComponent (typeof(BoxCollider)) as BoxCollider;
+            var box = o.GetComponent<BoxCollider> ();
             if (box != null && o.activeInHierarchy && box.Hit (ray, out distance) && distance <= nearest) {
                 nearest = distance;
                 hitInfo.transform = o.transform;
