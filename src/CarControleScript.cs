@@ -148,8 +148,7 @@ public class CarControleScript : MonoBehaviour {
         isOnceCall = false;
         changeAngle = false;
         animator = GameObject.Find ("player").GetComponent<Animator> ();
-        // A sleepTimeout of -1 keeps the screen awake during play.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = newRate;
         
         if (PlayerPrefs.GetInt ("controlMode") == 1) {

@@ -133,6 +133,10 @@ public static class Screen {
     public static int sleepTimeout;
 }
 
+public static class SleepTimeout {
+    public const int NeverSleep = -1;
+}
+
 public static class Application {
     public static int targetFrameRate;
 }
