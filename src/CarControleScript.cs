@@ -109,8 +109,6 @@ public class CarControleScript : MonoBehaviour {
 
     public virtual void Awake ()
     {
-        var newRate = 60;
-
         callOnce = true;
         fogDensVal = 0;
         fogVal = 0;
@@ -149,7 +147,7 @@ public class CarControleScript : MonoBehaviour {
         changeAngle = false;
         animator = GameObject.Find ("player").GetComponent<Animator> ();
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        Application.targetFrameRate = newRate;
+        Application.targetFrameRate = 60;
         
         if (PlayerPrefs.GetInt ("controlMode") == 1) {
             myControlMode = controlMode.tild;
