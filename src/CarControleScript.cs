@@ -918,7 +918,7 @@ public class CarControleScript : MonoBehaviour {
         myHealth -= damage;
         
         if (myHealth < 0.2f)
-            lowHealthIndicator.text = string.Empty + "Health is too low !";
+            lowHealthIndicator.text = "Health is too low !";
         else
             lowHealthIndicator.text = string.Empty;
         

@@ -45,7 +45,7 @@ public class UIControl : MonoBehaviour {
         // The resume countdown runs one step a frame and shows the seconds left. At 0 play goes on.
         if (isResume) {
             countDown -= 1;
-            countDownText.text = string.Empty + ((countDown + 59) / 60);
+            countDownText.text = ((countDown + 59) / 60).ToString ();
 
             if (countDown <= 0) {
                 isResume = false;
@@ -68,22 +68,22 @@ public class UIControl : MonoBehaviour {
 
     public virtual void ShieldCountManage ()
     {
-        shieldCount.text = string.Empty + PlayerPrefs.GetInt ("totalShield");
+        shieldCount.text = PlayerPrefs.GetInt ("totalShield").ToString ();
     }
 
     public virtual void ShockCountManage ()
     {
-        shockCount.text = string.Empty + PlayerPrefs.GetInt ("totalShock");
+        shockCount.text = PlayerPrefs.GetInt ("totalShock").ToString ();
     }
 
     public virtual void HealthCountManage ()
     {
-        healthCount.text = string.Empty + PlayerPrefs.GetInt ("totalHealth");
+        healthCount.text = PlayerPrefs.GetInt ("totalHealth").ToString ();
     }
 
     public virtual void xCountManage ()
     {
-        xCount.text = string.Empty + PlayerPrefs.GetInt ("2x");
+        xCount.text = PlayerPrefs.GetInt ("2x").ToString ();
     }
 
     // The shield and 2x icons show side by side from iconStartX, and an icon with no stock hides.
