@@ -255,12 +255,12 @@ public class CarControleScript : MonoBehaviour {
 
         // A visible kick prompt drains 0.0005 health each frame, which pressures the player to act
         // on it.
-        if ((PlayerPrefs.GetInt ("lid")) == 1)
+        if (PlayerPrefs.GetInt ("lid") == 1)
             HelthManagment (0.0005f);
         else
             LeftKickObj.SetActive (false);
 
-        if ((PlayerPrefs.GetInt ("rid")) == 1)
+        if (PlayerPrefs.GetInt ("rid") == 1)
             HelthManagment (0.0005f);
         else
             RightKickObj.SetActive (false);
@@ -290,7 +290,7 @@ public class CarControleScript : MonoBehaviour {
     {
         switch (coll.gameObject.tag) {
 
-            case ("obstacle"):
+            case "obstacle":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
 
@@ -310,7 +310,7 @@ public class CarControleScript : MonoBehaviour {
                 HelthManagment (0.3f);
                 break;
             
-            case ("Zombie1"):
+            case "Zombie1":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
 
@@ -321,7 +321,7 @@ public class CarControleScript : MonoBehaviour {
                 HelthManagment (0.1f);
                 break;
             
-            case ("Zombie2"):
+            case "Zombie2":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
 
@@ -332,7 +332,7 @@ public class CarControleScript : MonoBehaviour {
                 HelthManagment (0.2f);
                 break;
 
-            case ("HIted"):
+            case "HIted":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
 
@@ -343,7 +343,7 @@ public class CarControleScript : MonoBehaviour {
                 HelthManagment (0.01f);
                 break;
 
-            case ("LeftSideClimbed"):
+            case "LeftSideClimbed":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
                 
@@ -361,7 +361,7 @@ public class CarControleScript : MonoBehaviour {
                 HelthManagment (0.3f);
                 break;
             
-            case ("RightSideClimbed"):
+            case "RightSideClimbed":
                 if (PlayerPrefs.GetInt ("isVibrate") == 1)
                     Handheld.Vibrate ();
                 
@@ -386,19 +386,19 @@ public class CarControleScript : MonoBehaviour {
                 Destroy (coll.gameObject);
                 break;
 
-            case ("Shock"):
+            case "Shock":
                 PlayerPrefs.SetInt ("totalShock", PlayerPrefs.GetInt ("totalShock") + 1);
                 anchor.ShockCountManage ();
                 Destroy (coll.gameObject);
                 break;
 
-            case ("Health"):
+            case "Health":
                 PlayerPrefs.SetInt ("totalHealth", PlayerPrefs.GetInt ("totalHealth") + 1);
                 anchor.HealthCountManage ();
                 Destroy (coll.gameObject);
                 break;
             
-            case ("2x"):
+            case "2x":
                 PlayerPrefs.SetInt ("2x", PlayerPrefs.GetInt ("2x") + 1);
                 anchor.xCountManage ();
                 anchor.powerUpsreposition ();
@@ -806,7 +806,7 @@ public class CarControleScript : MonoBehaviour {
                         StartCoroutine (fireBullet (2));
                 }
 
-                if ((Input.GetMouseButton (0) && selectedGun == 3))
+                if (Input.GetMouseButton (0) && selectedGun == 3)
                     fireBullet3 ();
 
                 if (Input.GetMouseButtonDown (0)) {
@@ -850,7 +850,7 @@ public class CarControleScript : MonoBehaviour {
             tutorialtext.text = "Tap for right kick";
         }
         
-        if ((PlayerPrefs.GetInt ("lid")) == 1)
+        if (PlayerPrefs.GetInt ("lid") == 1)
             LeftKickObj.SetActive (true);
     }
 
@@ -874,7 +874,7 @@ public class CarControleScript : MonoBehaviour {
             rightDust.SetActive (true);
         }
         
-        if ((PlayerPrefs.GetInt ("rid")) == 1)
+        if (PlayerPrefs.GetInt ("rid") == 1)
             RightKickObj.SetActive (true);
     }
 
