@@ -568,7 +568,7 @@ public class CarControleScript : MonoBehaviour {
         for (int i = 0; i < count; i++) {
 
             muzzleFlash.SetActive (true);
-            temp = Instantiate (bullet, gunPoint.transform.position, UnityEngine.Quaternion.identity) as GameObject;
+            temp = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
             temp.gameObject.name = "bullet";
 
             switch (selectedGun) {
@@ -614,7 +614,7 @@ public class CarControleScript : MonoBehaviour {
 
             delay = false;
             GameObject temp;
-            temp = Instantiate (bullet, gunPoint.transform.position, UnityEngine.Quaternion.identity) as GameObject;
+            temp = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
             temp.gameObject.name = "bullet";
             temp.transform.tag = "MachineGun";
             PlayerPrefs.SetInt ("gun3Bullet", PlayerPrefs.GetInt ("gun3Bullet") - 1);
@@ -675,7 +675,7 @@ public class CarControleScript : MonoBehaviour {
                 if (carZangle < -3)
                     carZangle = -3;
 
-                carBody.transform.eulerAngles = new UnityEngine.Vector3 (0, 0, -carZangle);
+                carBody.transform.eulerAngles = new Vector3 (0, 0, -carZangle);
                 break;
             
             case controlMode.joyStick:
@@ -708,7 +708,7 @@ public class CarControleScript : MonoBehaviour {
                     carXpos = -0.4f;
 
                 this.transform.localPosition = Vector3.Lerp (new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), new Vector3 (carXpos, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
-                carBody.transform.eulerAngles = new UnityEngine.Vector3 (0, 0, carZangle);
+                carBody.transform.eulerAngles = new Vector3 (0, 0, carZangle);
                 break;
         }
         // Past ±0.37 the car is scraping the road edge. It shows sparks, jitters in x, is held
@@ -730,10 +730,10 @@ public class CarControleScript : MonoBehaviour {
 
         if (this.transform.localPosition.x < -0.37f) {
             leftSpark.SetActive (true);
-            this.transform.localPosition = new UnityEngine.Vector3 (this.transform.localPosition.x + UnityEngine.Random.Range (-0.003f, 0.003f), this.transform.localPosition.y, this.transform.localPosition.z);
+            this.transform.localPosition = new Vector3 (this.transform.localPosition.x + UnityEngine.Random.Range (-0.003f, 0.003f), this.transform.localPosition.y, this.transform.localPosition.z);
 
             if (this.transform.localPosition.x < -0.4f)
-                this.transform.localPosition = new UnityEngine.Vector3 (-0.39f, this.transform.localPosition.y, this.transform.localPosition.z);
+                this.transform.localPosition = new Vector3 (-0.39f, this.transform.localPosition.y, this.transform.localPosition.z);
 
             if (anchor.isShield)
                 return;
