@@ -563,35 +563,33 @@ public class CarControleScript : MonoBehaviour {
     /// </summary>
     public IEnumerator fireBullet (int count)
     {
-        GameObject temp = null;
-
         for (int i = 0; i < count; i++) {
 
             muzzleFlash.SetActive (true);
-            temp = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
-            temp.gameObject.name = "bullet";
+            GameObject newBullet = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
+            newBullet.name = "bullet";
 
             switch (selectedGun) {
                 case 1:
-                    temp.gameObject.tag = "SimpleGun";
+                    newBullet.tag = "SimpleGun";
                     PlayerPrefs.SetInt ("gun1Bullet", PlayerPrefs.GetInt ("gun1Bullet") - 1);
                     if (PlayerPrefs.GetInt ("isSound") == 1)
                         audio.PlayOneShot (firstSimpleGunShot);
                     break;
                 
                 case 2:
-                    temp.transform.tag = "ShotGun";
+                    newBullet.tag = "ShotGun";
                     PlayerPrefs.SetInt ("gun2Bullet", PlayerPrefs.GetInt ("gun2Bullet") - 1);
                     if (PlayerPrefs.GetInt ("isSound") == 1)
                         audio.PlayOneShot (SecondShootGunShot);
                     break;
                 
                 case 3:
-                    temp.transform.tag = "MachineGun";
+                    newBullet.tag = "MachineGun";
                     break;
                 
                 case 4:
-                    temp.transform.tag = "Ak47Gun";
+                    newBullet.tag = "Ak47Gun";
                     PlayerPrefs.SetInt ("gun4Bullet", PlayerPrefs.GetInt ("gun4Bullet") - 1);
                     if (PlayerPrefs.GetInt ("isSound") == 1)
                         audio.PlayOneShot (forthAK47GunShot);
@@ -613,10 +611,9 @@ public class CarControleScript : MonoBehaviour {
                 audio.PlayOneShot (thirdM4GunShot);
 
             delay = false;
-            GameObject temp;
-            temp = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
-            temp.gameObject.name = "bullet";
-            temp.transform.tag = "MachineGun";
+            GameObject newBullet = Instantiate (bullet, gunPoint.transform.position, Quaternion.identity) as GameObject;
+            newBullet.name = "bullet";
+            newBullet.tag = "MachineGun";
             PlayerPrefs.SetInt ("gun3Bullet", PlayerPrefs.GetInt ("gun3Bullet") - 1);
             StartCoroutine (myDelay ());
         }
