@@ -352,7 +352,7 @@ public class CarControleScript : MonoBehaviour {
 
                 bloodTimer = 11;
                 // The first child of the climbed object is switched on as part of the collision.
-                coll.transform.GetChild (0).transform.gameObject.SetActive (true);
+                coll.transform.GetChild (0).gameObject.SetActive (true);
 
                 if (anchor.isShield)
                     return;
@@ -369,7 +369,7 @@ public class CarControleScript : MonoBehaviour {
                     audio.PlayOneShot (carCrash);
 
                 bloodTimer = 11;
-                coll.transform.GetChild (0).transform.gameObject.SetActive (true);
+                coll.transform.GetChild (0).gameObject.SetActive (true);
 
                 if (anchor.isShield)
                     return;
@@ -412,7 +412,7 @@ public class CarControleScript : MonoBehaviour {
         if (Input.touchCount > 0) {
             for (int i = 0; i < Input.touchCount; i++) {
                 var checkTouch = myCam.ScreenPointToRay (Input.touches [i].position);
-                var hit = new RaycastHit ();
+                RaycastHit hit;
 
                 if (Physics.Raycast (checkTouch, out hit, 100)) {
                     if (hit.transform.gameObject.name == "Left") {
@@ -656,7 +656,7 @@ public class CarControleScript : MonoBehaviour {
                     }
                 }
 
-                this.transform.localPosition = Vector3.Lerp (new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), new Vector3 (xFactor, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
+                this.transform.localPosition = Vector3.Lerp (this.transform.localPosition, new Vector3 (xFactor, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
                 // Tilt accumulates into the body roll, clamped to ±3 degrees below. The sign is
                 // flipped when it is applied.
                 carZangle += (Input.acceleration.x * 8);
@@ -704,7 +704,7 @@ public class CarControleScript : MonoBehaviour {
                 if (carXpos < -0.4f)
                     carXpos = -0.4f;
 
-                this.transform.localPosition = Vector3.Lerp (new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localPosition.z), new Vector3 (carXpos, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
+                this.transform.localPosition = Vector3.Lerp (this.transform.localPosition, new Vector3 (carXpos, this.transform.localPosition.y, this.transform.localPosition.z), smoothTime);
                 carBody.transform.eulerAngles = new Vector3 (0, 0, carZangle);
                 break;
         }
