@@ -1,5 +1,5 @@
-// One test for each job of ../shared/JOBS.md, then the rules the jobs rest on. Each runs the game
-// in the example's scene on the stand-in engine.
+// One test for each thing the game does, then the rules those rest on. Each runs the game in the
+// example's scene on the stand-in engine.
 using System;
 using System.IO;
 using System.Linq;
@@ -63,7 +63,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job1_StartPlacesTheRoadAndReadsTheStoredSettings ()
+    public void StartPlacesTheRoadAndReadsTheStoredSettings ()
     {
         Play ("controlMode=1", "gunType=2", "gameAtempt=2");
         Assert.Equal (0, car.temp1.transform.localPosition.z);
@@ -84,7 +84,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job2_DriveRampsTheSpeedAndSwaysTheFogAndTheRoad ()
+    public void DriveRampsTheSpeedAndSwaysTheFogAndTheRoad ()
     {
         Play ("gunType=1", "gameAtempt=3");
         scene.Frames (60);
@@ -114,7 +114,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job3_SteerRollsTheBodyAndTheRoadEdgeHurts ()
+    public void SteerRollsTheBodyAndTheRoadEdgeHurts ()
     {
         Play ("gunType=1");
         Drive ();
@@ -143,7 +143,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job4_APassedRoadPieceJumpsAheadWithNewObstacles ()
+    public void APassedRoadPieceJumpsAheadWithNewObstacles ()
     {
         Play ("gunType=1");
         Drive ();
@@ -157,7 +157,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job5_SpawnsAheadBringZombiesTreesAndPickups ()
+    public void SpawnsAheadBringZombiesTreesAndPickups ()
     {
         Play ("gunType=1");
         Drive ();
@@ -173,7 +173,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job6_ShootFiresOneRoundOfTheSelectedGun ()
+    public void ShootFiresOneRoundOfTheSelectedGun ()
     {
         Play ("gunType=1", "gun1Bullet=5", "isSound=1");
         Assert.True (scene.Touch ("Shoot", 1));
@@ -188,7 +188,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job7_KickHidesThePromptWhichComesBackWhileFlagged ()
+    public void KickHidesThePromptWhichComesBackWhileFlagged ()
     {
         Play ("gunType=1", "lid=1");
         car.EnableLeftKick ();
@@ -210,7 +210,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job8_HitsHurtShakeAndFlash ()
+    public void HitsHurtShakeAndFlash ()
     {
         Play ("gunType=1", "isSound=1", "isVibrate=1");
         var rest = car.myCam.transform.localPosition;
@@ -235,7 +235,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job9_PickupsAddToTheirCountsAndTheHud ()
+    public void PickupsAddToTheirCountsAndTheHud ()
     {
         Play ("gunType=1", "totalShock=2");
         Assert.False (scene.anchor.shieldIcon.activeSelf || scene.anchor.xIcon.activeSelf);
@@ -250,7 +250,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job10_HealthBelowZeroEndsTheGame ()
+    public void HealthBelowZeroEndsTheGame ()
     {
         Play ("gunType=1", "totalCoins=10");
         Drive ();
@@ -271,7 +271,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job11_LeavingPausesAndResumeCountsDown ()
+    public void LeavingPausesAndResumeCountsDown ()
     {
         Play ("gunType=1", "isSound=1");
         Drive ();
@@ -291,7 +291,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job12_TutorialStepsEndInDriving ()
+    public void TutorialStepsEndInDriving ()
     {
         Play ("gunType=1", "istutorialMode=1", "gameAtempt=1", "gun1Bullet=3");
         Assert.True (car.tutorialShoot.activeSelf && car.tutorialtext.enabled);
@@ -317,7 +317,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void Job13_TheShieldIconSpendsAShieldForAWhile ()
+    public void TheShieldIconSpendsAShieldForAWhile ()
     {
         Play ("gunType=1", "totalShield=2");
         Assert.True (scene.Click ("ShieldIcon"));
